@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using XUPorterJSON;
-using MarchingBytes;
 using UnityEngine;
 using UnityEngine.UI;
 using SHpLock = Assets.SHpLock;
-using Assets.A.T.Script.Mall.Manager;
 
 public class OFreeLimit
 {

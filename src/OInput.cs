@@ -1,7 +1,5 @@
 using UnityEngine;
-using OROW;
 using System.Collections.Generic;
-using USocial;
 using System;
 
 public class OInput

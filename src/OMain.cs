@@ -9,6 +9,7 @@ using System.Text;
 using XUPorterJSON;
 using Assets.A.Module.Cloud;
 using Assets.A;
+using Assets;
 
 public class OMain : MonoBehaviour
 {
@@ -428,6 +429,7 @@ public class OMain : MonoBehaviour
         OVal.ResourcesPathBase = OVal.androidRootPath + gameIndex + "/";
         OVal.logPath = OVal.androidRootPath + gameIndex + "/log.txt";
         OVal.OafsMapPath = OVal.androidRootPath + gameIndex + "/OafsMap.bin";
+        OVal.MallPath = OVal.androidRootPath + gameIndex + "/mall.bin";
 	}
 
 	/// <summary>
@@ -1871,7 +1873,7 @@ public class OMain : MonoBehaviour
 		{ }
 	}
 
-    public void WWWGetRequest(string url, SHpLock.WWWCallBack callback, bool isdelay, bool retry = false)
+    public void WWWGetRequest(string url, SHpLock.WWWCallBack callback, bool isdelay = false, bool retry = false)
 	{
         Debug.Log("xxxxxxxxxxxxxxxxxxxx"+url);
 		if (IsHttp)

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 using System.Runtime.InteropServices;
-using AppDetail;
 
 
 /// <summary>

@@ -1,0 +1,1 @@
+public enum LangType { NONE, CN, TW, EN }

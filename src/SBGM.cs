@@ -1,0 +1,4 @@
+public class SBGM : SBase
+{
+    public SBGM(bool isRun) : base(isRun) { }
+}

@@ -1,0 +1,4 @@
+public class SCG : SBase
+{
+    public SCG(bool isRun) : base(isRun) { }
+}

@@ -1,0 +1,4 @@
+public class SSystem : SBase
+{
+    public SSystem(bool isRun) : base(isRun) { }
+}

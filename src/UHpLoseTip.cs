@@ -1,0 +1,10 @@
+using UnityEngine;
+
+//体力不足提示
+public class UHpLoseTip : MonoBehaviour
+{
+    public void AutoDestroy()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,1 @@
+public enum _environment { Release, Debug, Test }
