@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 
 //背景音乐、背景音效、语音
@@ -19,7 +18,7 @@ public static class OAudio
     }
     public static void StartBGM(string name, int volume)
     {
-        byte[] bytes = ReadRes("Audio/BGM/" + name);
+        byte[] bytes = OBitmap.LoadBytes("Audio/BGM/" + name);
         fadeLeft = 0;
         bgm.Stop();
         bgm.clip = AudioClip.Create(name, bytes.Length, 1, 44100, false);
@@ -62,25 +61,5 @@ public static class OAudio
         StopBGM();
         StopBGS();
         StopVoice();
-    }
-    //从 Resources.oge（文件或内存）或更新目录的散文件读出资源
-    static byte[] ReadRes(string name)
-    {
-        int[] idx = (int[])OVal.hashResources[name.ToLower()];
-        byte[] b = new byte[idx[1]];
-        if (idx[2] >= 0)
-        {
-            b = File.ReadAllBytes(OVal.data.updateFiles[idx[2]]);
-        }
-        else if (OVal.ResBytes != null)
-        {
-            System.Array.Copy(OVal.ResBytes, idx[0], b, 0, idx[1]);
-        }
-        else
-        {
-            OVal.fileResources.Seek(idx[0], SeekOrigin.Begin);
-            OVal.fileResources.Read(b, 0, idx[1]);
-        }
-        return b;
     }
 }

@@ -573,6 +573,7 @@ public class OMain : MonoBehaviour
 	/// <param name="post_Type">提交类型.</param>
 	IEnumerator WaitMDFiveSendMessage(string post_Type)
 	{
+		ClearMDFiveString();
 		string Mark_Url = string.Empty;
         Mark_Url = OperationCloud.urlBase + post_Type.ToString() + "?";
         string Mark_CheckUrl = CombinationCheckUrl(post_Type);

@@ -1,4 +1,7 @@
 public class SBGM : SBase
 {
-    public SBGM(bool isRun) : base(isRun) { }
+    public SBGM(bool isRun) : base(isRun)
+    {
+        OVal.print(">>> SBGM : 音乐鉴赏界面");
+    }
 }

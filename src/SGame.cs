@@ -4,6 +4,11 @@ using UnityEngine;
 //剧情场景
 public class SGame : SBase
 {
+    public override void Init()
+    {
+        base.Init();
+        OVal.print(">>> SGame : 剧情界面");
+    }
     //统计上报，不等结果
     public static void PostURL(int type)
     {

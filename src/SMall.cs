@@ -7,6 +7,19 @@ public class SMall : SBase
     public UButton payfaile;
     public int flower;
 
+    //付费失败框，付费失败时显示，点一下隐藏
+    public override void Init()
+    {
+        base.Init();
+        payfaile = new UButton(UCanvas.UIRoot);
+        payfaile.SetBtnBG(new Texture2D[] { new Texture2D(300, 200) });
+        payfaile.SetBtnLocation((OVal.data.GWidth - 300) / 2, (OVal.data.GHeight - 200) / 2);
+        payfaile.gameObject.SetActive(false);
+    }
+    public override void dispose()
+    {
+        payfaile.DestroyBtn();
+    }
     public void SetLocalFlower(int n)
     {
         flower = n;

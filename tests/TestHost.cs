@@ -23,3 +23,33 @@ public static class TestHost
         return done();
     }
 }
+
+public static class TestGame
+{
+    static int count;
+
+    // 写一份游戏数据（before 可再改目录），像新开的 App 那样发 StartGame，跑帧直到标题界面
+    public static string Start(bool box, bool vip = false, bool logo = true, bool newShop = true, int bigBag = 30, bool wrongMark = false,
+        int font = -1, Action<string> before = null)
+    {
+        TestHost.Setup();
+        string root = TestHost.Root + "/game" + (++count) + "/";
+        GameData.Write(root, box, "848654", wrongMark, logo, newShop, bigBag);
+        if (before != null) before(root);
+        Application.dataPath = root.TrimEnd('/');
+        OVal.isNormalGame = box; // App 每次是新进程：StartGame 读 JSON 前就用到它们
+        OVal.isFreeUser = false;
+        Host.Send("StartGame", Host.StartJson(root, "848654", box, vip, fontType: font));
+        TestHost.FramesUntil(() => OVal.scene is STitle);
+        return root;
+    }
+
+    public static void End()
+    {
+        if (OVal.scene != null)
+        {
+            Host.Send("EndGame", "");
+            Player.Frame();
+        }
+    }
+}
