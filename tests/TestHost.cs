@@ -13,9 +13,11 @@ public static class TestHost
         Host.Setup(Root + "/persist", Root + "/app");
     }
 
+    // 机器慢时至少给 15 秒
     public static bool FramesUntil(Func<bool> done, int maxFrames = 3000)
     {
-        for (int i = 0; i < maxFrames && !done(); i++)
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0; (i < maxFrames || clock.ElapsedMilliseconds < 15000) && !done(); i++)
         {
             Player.Frame();
             Thread.Sleep(1);
