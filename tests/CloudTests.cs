@@ -15,20 +15,7 @@ public class CloudTests
 
     static void Run(int free, Action<GameServer> body)
     {
-        string old = Player.serverRedirect;
-        GameServer s = new GameServer("10000001", "YOUR_TOKEN", 7, 0, 10, free);
-        s.Start(5601);
-        Player.serverRedirect = "http://127.0.0.1:5601";
-        try
-        {
-            body(s);
-        }
-        finally
-        {
-            TestGame.End();
-            s.Stop();
-            Player.serverRedirect = old;
-        }
+        TestServer.Run(5601, new GameServer("10000001", "YOUR_TOKEN", 7, 0, 10, free), body);
     }
 
     static string Md5(string s)

@@ -11,20 +11,10 @@ public class FreeLimitTests
 
     void Run(string uid, int free, Action<GameServer> body)
     {
-        GameServer s = new GameServer(uid, "YOUR_TOKEN", 0, 0, 10, free);
-        s.Start(5501);
-        string old = Player.serverRedirect;
-        Player.serverRedirect = "http://127.0.0.1:5501";
         Application.LogCallback cb = (c, t, l) => { lock (log) log.Add(c); };
         Application.logMessageReceived += cb;
-        try { body(s); }
-        finally
-        {
-            TestGame.End();
-            Application.logMessageReceived -= cb;
-            Player.serverRedirect = old;
-            s.Stop();
-        }
+        try { TestServer.Run(5501, new GameServer(uid, "YOUR_TOKEN", 0, 0, 10, free), body); }
+        finally { Application.logMessageReceived -= cb; }
     }
 
     static int Count(GameServer s, string k)

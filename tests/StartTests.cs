@@ -84,32 +84,28 @@ public class StartTests
     [Fact]
     public void StandaloneVipStartReadsByWWWWithCloudAndServerTime()
     {
-        string old = Player.serverRedirect;
         LangType lang = LocalLang.curLang, pre = LocalLang.preLang;
-        GameServer s = new GameServer("10000001", "YOUR_TOKEN", 0, 0, 10, 700);
-        s.Start(5301);
-        Player.serverRedirect = "http://127.0.0.1:5301";
         TimeService.Instance.SetErrorCode();
         try
         {
-            string root = TestGame.Start(false, true, font: 2);
-            Assert.IsType<STitle>(OVal.scene);
-            DMain d = OVal.data;
-            Assert.Equal(new[] { "chat", "chat.png", "float", "b.png" }, new[] { d.chatCharacter.name, d.chatCharacter.image, d.flaotButtonDatas[0].name, OVal.OafsDic["a.png"] });
-            Assert.Equal(new[] { 2, 1, 1, 24, 2700, 200 }, new[] { d.StoriesInfo.Count, OVal.PayItems.Count, OVal.mall.ShopItemList.Count,
-                UFont.BitmapFontSize, OVal.startOwnFlowerNum, Bmp(2).width });
-            Assert.True(LocalLang.curLang == LangType.EN && LocalLang.preLang == LangType.EN);
-            Assert.Equal(new[] { Application.dataPath + "!/assets/Game.bin", root + "Resources.oge", root + "/log.txt", root + "/flower.oge", root + "848654/10000001" },
-                new[] { OVal.strGameBinFile, OVal.ResourcesPath, OVal.logPath, OVal.flowerPath, OVal.saveFilePath });
-            Assert.True(!OVal.CloseCloud && CloudStatic.Cloud_Is_Login);
-            Assert.True(TestHost.FramesUntil(() => OperationCloud.GetInstance().GameClouds != null && TimeService.Instance.GetErrorCode() == 0));
-            Assert.InRange(TimeService.Instance.GetTimeStamp() - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), -5, 5);
+            TestServer.Run(5301, new GameServer("10000001", "YOUR_TOKEN", 0, 0, 10, 700), s =>
+            {
+                string root = TestGame.Start(false, true, font: 2);
+                Assert.IsType<STitle>(OVal.scene);
+                DMain d = OVal.data;
+                Assert.Equal(new[] { "chat", "chat.png", "float", "b.png" }, new[] { d.chatCharacter.name, d.chatCharacter.image, d.flaotButtonDatas[0].name, OVal.OafsDic["a.png"] });
+                Assert.Equal(new[] { 2, 1, 1, 24, 2700, 200 }, new[] { d.StoriesInfo.Count, OVal.PayItems.Count, OVal.mall.ShopItemList.Count,
+                    UFont.BitmapFontSize, OVal.startOwnFlowerNum, Bmp(2).width });
+                Assert.True(LocalLang.curLang == LangType.EN && LocalLang.preLang == LangType.EN);
+                Assert.Equal(new[] { Application.dataPath + "!/assets/Game.bin", root + "Resources.oge", root + "/log.txt", root + "/flower.oge", root + "848654/10000001" },
+                    new[] { OVal.strGameBinFile, OVal.ResourcesPath, OVal.logPath, OVal.flowerPath, OVal.saveFilePath });
+                Assert.True(!OVal.CloseCloud && CloudStatic.Cloud_Is_Login);
+                Assert.True(TestHost.FramesUntil(() => OperationCloud.GetInstance().GameClouds != null && TimeService.Instance.GetErrorCode() == 0));
+                Assert.InRange(TimeService.Instance.GetTimeStamp() - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), -5, 5);
+            });
         }
         finally
         {
-            TestGame.End();
-            s.Stop();
-            Player.serverRedirect = old;
             LocalLang.curLang = lang;
             LocalLang.preLang = pre;
         }

@@ -26,6 +26,24 @@ public static class TestHost
     }
 }
 
+public static class TestServer
+{
+    // 在本机 port 起游戏服务器替身，把 WWW 指过去；结束时收局、停服务器、还原指向
+    public static void Run(int port, GameServer s, Action<GameServer> body)
+    {
+        string old = Player.serverRedirect;
+        s.Start(port);
+        Player.serverRedirect = "http://127.0.0.1:" + port;
+        try { body(s); }
+        finally
+        {
+            TestGame.End();
+            s.Stop();
+            Player.serverRedirect = old;
+        }
+    }
+}
+
 public static class TestGame
 {
     static int count;

@@ -43,11 +43,7 @@ public class TitleTests
     [Fact]
     public void NewGameThroughATransparentCornerPostsJumpsAndFadesBgm()
     {
-        string redirect = Player.serverRedirect;
-        GameServer server = new GameServer("10000001", "YOUR_TOKEN", 0, 0, 10, 700);
-        server.Start(5401);
-        Player.serverRedirect = "http://127.0.0.1:5401";
-        try
+        TestServer.Run(5401, new GameServer("10000001", "YOUR_TOKEN", 0, 0, 10, 700), server =>
         {
             TestGame.Start(true, logo: false);
             Host.Touch(175, 305); // 按钮 0 的透明角，下面没有按钮
@@ -58,13 +54,7 @@ public class TitleTests
             Assert.True(TestHost.FramesUntil(() => server.Stats.Count > 0 && !Bgm.isPlaying));
             Assert.Equal("848654:4002", server.Stats[0]);
             Assert.Equal(0f, Bgm.volume);
-            TestGame.End();
-        }
-        finally
-        {
-            server.Stop();
-            Player.serverRedirect = redirect;
-        }
+        });
     }
 
     [Fact]
