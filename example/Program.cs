@@ -50,9 +50,9 @@ public static class Program
                 if (p.Length == 0) continue;
                 switch (p[0])
                 {
-                    case "frames": Host.Frames(int.Parse(p[1])); break;
-                    case "touch": Host.Touch(float.Parse(p[1]), float.Parse(p[2])); break;
-                    case "send": Host.Send(p[1], p.Length > 2 ? p[2] : ""); break;
+                    case "frames": if (p.Length > 1 && int.TryParse(p[1], out int n)) Host.Frames(n); else goto default; break;
+                    case "touch": if (p.Length > 2 && float.TryParse(p[1], out float x) && float.TryParse(p[2], out float y)) Host.Touch(x, y); else goto default; break;
+                    case "send": if (p.Length > 1) Host.Send(p[1], p.Length > 2 ? p[2] : ""); else goto default; break;
                     case "pause": paused = true; Player.Pause(true); break;
                     case "resume": paused = false; Player.Pause(false); break;
                     case "quit": return;

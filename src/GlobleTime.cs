@@ -79,7 +79,7 @@ public class GlobleTime : MonoBehaviour
         }
         else if (type == 3)
         {
-            return string.Format("{0:D2}", span.Hours) + ":" + string.Format("{0:D2}", span.Minutes) + ":" + string.Format("{0:D2}", span.Seconds);
+            return string.Format("{0:D2}", (int)span.TotalHours) + ":" + string.Format("{0:D2}", span.Minutes) + ":" + string.Format("{0:D2}", span.Seconds);
         }
         else
         {

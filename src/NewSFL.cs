@@ -12,7 +12,7 @@ public class NewSFL : SBase
         base.Init();
         pic = new GameObject("LoadingPic");
         pic.transform.SetParent(UCanvas.UIRoot.transform, false);
-        pic.AddComponent<Image>().texture = new Texture2D(64, 64);
+        pic.AddComponent<RawImage>().texture = new Texture2D(64, 64);
     }
     public void RotatePic()
     {

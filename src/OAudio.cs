@@ -1,3 +1,5 @@
+using System.IO;
+using NVorbis;
 using UnityEngine;
 
 //背景音乐、背景音效、语音
@@ -21,7 +23,16 @@ public static class OAudio
         byte[] bytes = OBitmap.LoadBytes("Audio/BGM/" + name);
         fadeLeft = 0;
         bgm.Stop();
-        bgm.clip = AudioClip.Create(name, bytes.Length, 1, 44100, false);
+        if (bytes == null)
+        {
+            return;
+        }
+        //ogg 解码成采样再放进 clip
+        VorbisReader ogg = new VorbisReader(new MemoryStream(bytes));
+        float[] data = new float[ogg.TotalSamples * ogg.Channels];
+        ogg.ReadSamples(data, 0, data.Length);
+        bgm.clip = AudioClip.Create(name, (int)ogg.TotalSamples, ogg.Channels, ogg.SampleRate, false);
+        bgm.clip.SetData(data, 0);
         bgm.volume = volume / 100f;
         bgm.Play();
     }

@@ -47,7 +47,7 @@ public class OInput
                 int currentTime = (int)Time.realtimeSinceStartup;
                 if (currentTime - startTime >= 20)
                 {
-                    isFirst = true;
+                    startTime = currentTime;
                     IsValidClick();
                 }
             }
@@ -171,11 +171,11 @@ public class OInput
         {
             if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() == true)
             {
-                OnTouchLong = false;
-                OnChatTouchLong = false;
                 GameObject go = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
                 if (go != null && go.tag.Equals("ChatMsg"))
                 {
+                    OnTouchLong = false;
+                    OnChatTouchLong = false;
                     mouseHoldDownFrame = 0;
                     return;
                 }

@@ -607,7 +607,8 @@ public class OMain : MonoBehaviour
 		Mark_Trans += "YOUR_SIGN_SALT";
 		U3DToiOSMD5String(Mark_Trans);
 		Debug.Log("Md5");
-		yield return new WaitForSeconds(0.2f);
+		//等两个 md5 都回来
+		while (s_MDFiveString.Split(',').Length < 3) yield return null;
 
 		string[] s_MDFiveArray = s_MDFiveString.Split(',');
 
@@ -819,6 +820,8 @@ public class OMain : MonoBehaviour
 								_requestContent += ',';
 							}
 						}
+						if (CloudUnAddArray.Count == 0)
+							_requestContent += '}';
 						mark_post.Add("content", _requestContent);
                         OperationCloud.GetInstance().FreeLoadSaveIndex = -1;
 					}
@@ -842,6 +845,8 @@ public class OMain : MonoBehaviour
 							_requestContent += ',';
 						}
 					}
+					if (CloudUnAddArray.Count == 0)
+						_requestContent += '}';
 					mark_post.Add("content", _requestContent);
 				}
 				break;
@@ -1368,6 +1373,7 @@ public class OMain : MonoBehaviour
 		} catch (Exception e)
 		{
 			UnityEngine.Debug.LogException(e);
+			return;
 		}
         	
 		
@@ -1462,11 +1468,12 @@ public class OMain : MonoBehaviour
         }else
         {
             Debug.LogError("Load GameBin Errror:"+ www.error);
+            yield break;
         }
         string magic = read.ReadMs();
         if (magic != "ORGDAT")
         {
-            yield return null;
+            yield break;
         }
         OVal.data.headr = new DHeadr(read);
         OVal.data.GWidth = OVal.data.headr.GWidth;
@@ -1484,6 +1491,7 @@ public class OMain : MonoBehaviour
         else
         {
             Debug.LogError("Load Resources.org Errror:" + www.error);
+            yield break;
         }
         
         stageProgress = 20;
@@ -1870,8 +1878,10 @@ public class OMain : MonoBehaviour
 				CloudJsonFile.WriteCloundEXFile(s_NormalEx, false);
 				OperationCloud.GetInstance().SaveLocalEX(s_NormalEx, false);
 			}
-		} catch
-		{ }
+		} catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
 	}
 
     public void WWWGetRequest(string url, SHpLock.WWWCallBack callback, bool isdelay = false, bool retry = false)
@@ -1900,7 +1910,7 @@ public class OMain : MonoBehaviour
         {
             if (retry && retryCount > -1)
             {
-                WWWGetRequest(url, callback, retry);
+                WWWGetRequest(url, callback, isdelay, retry);
             }
             else
             {

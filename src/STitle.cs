@@ -106,7 +106,7 @@ public class STitle : SBase
 		var bts = OVal.data.system.Buttons ;
 		if(bts != null)
 		{
-			for( int i=0; i<bts.Length-1; i++)
+			for( int i=0; i<bts.Length; i++)
 			{
 				Texture2D[] imgs =  bts[i].LoadAllImage() ;
 				if(imgs[0].height>=270 && imgs[0].width >= 480)
@@ -266,7 +266,7 @@ public class STitle : SBase
 
 	public void fadeOutLogo()
 	{
-		if(data.showLogo && !logEnd && !toTitle)
+		if(data.showLogo && data.logoImage.strName.Length>0 && !logEnd && !toTitle)
 		{
 			FadeScene(255, 0, fadeFrames);
 			waitFrames = fadeFrames ;

@@ -85,11 +85,12 @@ public class TimeService
             {
                 OnTimer.Invoke(deltaTime);
             }
-            deltaTime = 0;
+            int seconds = (int)deltaTime;
+            deltaTime -= seconds;   // 不满一秒的余数留到下次
 
             if (errorCode != -1 && timeStamp > 0)
             {
-                timeStamp++;
+                timeStamp += seconds;
             }
         }
     }

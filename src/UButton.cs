@@ -11,7 +11,7 @@ public class UButton
     {
         gameObject = new GameObject("UButton");
         gameObject.transform.SetParent(parent.transform, false);
-        gameObject.AddComponent<Image>();
+        gameObject.AddComponent<RawImage>();
         btn = gameObject.AddComponent<Button>();
     }
     RectTransform rect
@@ -26,7 +26,7 @@ public class UButton
     public void SetBtnBG(Texture2D[] images)
     {
         this.images = images;
-        gameObject.GetComponent<Image>().texture = images[0];
+        gameObject.GetComponent<RawImage>().texture = images[0];
         rect.sizeDelta = new Vector2(images[0].width, images[0].height);
     }
     public void DestroyBtn()

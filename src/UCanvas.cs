@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class UCanvas
 {
     public static GameObject UIRoot, viewContent;
-    public static Image senceBG;
+    public static RawImage senceBG;
     public static bool isFade;
     static List<GameObject> fadeList;
     static int fadeStart, fadeEnd, fadeFrames, fadeCount;
@@ -18,7 +18,7 @@ public class UCanvas
         {
             canvas = new GameObject("Canvas");
         }
-        senceBG = Layer(canvas, "senceBG").AddComponent<Image>();
+        senceBG = Layer(canvas, "senceBG").AddComponent<RawImage>();
         viewContent = Layer(canvas, "viewContent");
         UIRoot = Layer(canvas, "UIRoot");
         Layer(UIRoot, "LeftTimeTip").AddComponent<ULeftTimeTip>().SetActive(false);
@@ -52,7 +52,7 @@ public class UCanvas
         float a = (fadeStart + (fadeEnd - fadeStart) * (float)fadeCount / fadeFrames) / 255f;
         foreach (GameObject g in fadeList)
         {
-            Image img = g.GetComponent<Image>();
+            RawImage img = g.GetComponent<RawImage>();
             img.color = new Color(img.color.r, img.color.g, img.color.b, a);
         }
         isFade = ++fadeCount <= fadeFrames;

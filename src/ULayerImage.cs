@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class ULayerImage
 {
     public GameObject gameObject;
-    public Image image;
+    public RawImage image;
     public bool isFade, isMove, isZoom, isDynamic, isRotation;
     public float fadeTo, zoomTo, rotateTo;
     public Vector2 moveTo;
@@ -17,7 +17,7 @@ public class ULayerImage
     {
         gameObject = new GameObject("ULayerImage");
         gameObject.transform.SetParent(parent.transform, false);
-        image = gameObject.AddComponent<Image>();
+        image = gameObject.AddComponent<RawImage>();
         image.texture = tex;
         gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(tex.width, tex.height);
     }

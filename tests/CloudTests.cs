@@ -77,6 +77,13 @@ public class CloudTests
             Assert.True(TestHost.FramesUntil(() => C.canCloud == 0));
             Host.Frames(60);
             Assert.Equal(9, OVal.uflowerNum);
+            // 手机答 md5 晚了：等答来再发
+            int n = Sent(s, "cloud_flag").Length;
+            M.SendMessage("cloud_flag");
+            string late = "";
+            for (int i = 0; i < 40; i++) { Player.Frame(); late += M.s_MDFiveString; M.s_MDFiveString = ""; }
+            M.s_MDFiveString = late;
+            Wait(s, "cloud_flag", n + 1);
         });
     }
 

@@ -61,6 +61,11 @@ public class CoreTests
         for (int i = 0; i < 65; i++) { Player.Frame(); ts.TimeUpdate(); }
         Assert.Equal(1002, ts.GetTimeStamp());
         Assert.Equal(3, ticks);
+        // 卡了 3.5 秒，再走半秒：余数不丢
+        ts.VerifyWithServer(2026, 12, 11, 10, 0, 0, 2000);
+        Time.frameCount += 210;
+        for (int i = 0; i < 31; i++) { Player.Frame(); ts.TimeUpdate(); }
+        Assert.Equal(2004, ts.GetTimeStamp());
         TimeService.OnTimer -= onTimer;
     }
 }

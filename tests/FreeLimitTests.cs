@@ -106,7 +106,7 @@ public class FreeLimitTests
             Assert.True(TestHost.FramesUntil(() => code != 0));
             Assert.Equal(1, code);
             Assert.StartsWith("404", info);
-            Assert.Equal(2, Count(s, "nothing"));
+            Assert.Equal(4, Count(s, "nothing")); // 重试三次
             code = 0;
             m.ShopGetFlowers(flowers, (i, e) => code = e);
             Assert.True(TestHost.FramesUntil(() => code != 0));

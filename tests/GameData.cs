@@ -5,7 +5,7 @@ using StbImageWriteSharp;
 
 // 测试用：按 OReadData 注释里的格式写一个小游戏目录（540x960）。
 // 盒子：root/gindex/ 下放全部文件；独立包：root/assets/ 下，Resources.oge 在 root/（同 Host.StartJson 的默认）。
-// 资源：标题背景 title.png，按钮 b0..b5.png（200x80，左上 20x20 透明；标题按钮 i 在 (170, 300+70i)，上下各叠 10 像素），bgm.ogg。
+// 资源：标题背景 title.png，按钮 b0..b5.png（200x80，左上 20x20 透明；标题按钮 i 在 (170, 300+70i)，上下各叠 10 像素），bgm.ogg（tests/bgm.ogg，0.25 秒 8000Hz 单声道）。
 public static class GameData
 {
     public static void Write(string root, bool box, string gindex = "848654", bool wrongMark = false,
@@ -38,7 +38,7 @@ public static class GameData
             if (version >= 104) { I(w, 1); S(w, "float", "float.png"); }
         }));
         string[] names = { "Game/Graphics/Background/title.png", "Audio/BGM/bgm.ogg" };
-        byte[][] data = { Png(540, 960, false), new byte[1000] };
+        byte[][] data = { Png(540, 960, false), File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "bgm.ogg")) };
         Array.Resize(ref names, 8);
         Array.Resize(ref data, 8);
         for (int i = 0; i < 6; i++)

@@ -112,16 +112,45 @@ public class StartTests
     }
 
     [Fact]
-    public void WrongMarkStopsLoadingOnItsFirstStep()
+    public void WrongMarkOrMissingDataStopsLoading()
     {
-        TestGame.Start(true, wrongMark: true);
-        Assert.IsType<NewSFL>(OVal.scene);
-        Assert.Null(OVal.data.headr);
-        string log = File.ReadAllText(OVal.logPath);
-        Assert.Contains(">>> DMain：1.", log);
-        Assert.DoesNotContain("iResourceNum", log);
-        TestGame.End();
-        new UCanvas().Dispose(); // EndGame 停在 OVal.logic（null）处，画布还在
+        // 盒子与独立包：文件头不对、Game.bin 或 Resources.oge 读不到，载入停在那一步，不带着半份数据往下走
+        foreach (bool box in new[] { true, false })
+            foreach (string missing in new[] { null, "Game.bin", "Resources.oge" })
+            {
+                TestGame.Start(box, wrongMark: missing == null, stops: true, before: r =>
+                {
+                    if (missing != null) File.Delete(r + (box ? "848654/" : missing == "Game.bin" ? "assets/" : "") + missing);
+                });
+                Assert.IsType<NewSFL>(OVal.scene);
+                string log = File.ReadAllText(OVal.logPath);
+                Assert.Contains(">>> DMain：1.", log);
+                if (missing == null)
+                    Assert.Null(OVal.data.headr);
+                Assert.DoesNotContain("iResourceNum", log);
+                Assert.DoesNotContain("Start 2.", log);
+                if (!box)
+                    Assert.DoesNotContain("Exception", log);
+                TestGame.End();
+                new UCanvas().Dispose(); // EndGame 停在 OVal.logic（null）处，画布还在
+            }
+    }
+
+    [Fact]
+    public void HostAnswersBadCommandsAndGoesOn()
+    {
+        string root = TestHost.Root + "/host/";
+        GameData.Write(root, true);
+        System.Diagnostics.ProcessStartInfo p = new System.Diagnostics.ProcessStartInfo("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "example.dll"), root })
+            { RedirectStandardInput = true, RedirectStandardOutput = true };
+        using (System.Diagnostics.Process h = System.Diagnostics.Process.Start(p))
+        {
+            h.StandardInput.Write("frames\ntouch 1 x\nsend\nframes 2\nquit\n");
+            string said = h.StandardOutput.ReadToEnd();
+            h.WaitForExit();
+            Assert.Equal(0, h.ExitCode);
+            Assert.Contains("? frames\n? touch 1 x\n? send\n", said);
+        }
     }
 
     [Fact]

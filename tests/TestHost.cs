@@ -13,11 +13,11 @@ public static class TestHost
         Host.Setup(Root + "/persist", Root + "/app");
     }
 
-    // 机器慢时至少给 15 秒
-    public static bool FramesUntil(Func<bool> done, int maxFrames = 3000)
+    // 机器慢时至少给 minMs（默认 15 秒）
+    public static bool FramesUntil(Func<bool> done, int maxFrames = 3000, int minMs = 15000)
     {
         System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-        for (int i = 0; (i < maxFrames || clock.ElapsedMilliseconds < 15000) && !done(); i++)
+        for (int i = 0; (i < maxFrames || clock.ElapsedMilliseconds < minMs) && !done(); i++)
         {
             Player.Frame();
             Thread.Sleep(1);
@@ -48,9 +48,9 @@ public static class TestGame
 {
     static int count;
 
-    // 写一份游戏数据（before 可再改目录），像新开的 App 那样发 StartGame，跑帧直到标题界面
+    // 写一份游戏数据（before 可再改目录），像新开的 App 那样发 StartGame，跑帧直到标题界面（stops：载入会停下，只跑 200 帧）
     public static string Start(bool box, bool vip = false, bool logo = true, bool newShop = true, int bigBag = 30, bool wrongMark = false,
-        int font = -1, Action<string> before = null)
+        int font = -1, Action<string> before = null, bool stops = false)
     {
         TestHost.Setup();
         string root = TestHost.Root + "/game" + (++count) + "/";
@@ -60,7 +60,7 @@ public static class TestGame
         OVal.isNormalGame = box; // App 每次是新进程：StartGame 读 JSON 前就用到它们
         OVal.isFreeUser = false;
         Host.Send("StartGame", Host.StartJson(root, "848654", box, vip, fontType: font));
-        TestHost.FramesUntil(() => OVal.scene is STitle);
+        TestHost.FramesUntil(() => OVal.scene is STitle, stops ? 200 : 3000, stops ? 0 : 15000);
         return root;
     }
 

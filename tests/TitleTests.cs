@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -32,10 +33,18 @@ public class TitleTests
                 RectTransform r = (RectTransform)Ui.GetChild(i + 1);
                 Assert.Equal(new Vector2(170, -300 - 70 * i), r.anchoredPosition);
                 Assert.Equal(new Vector2(200, 80), r.sizeDelta);
-                Assert.Equal(1f, r.gameObject.GetComponent<Image>().color.a);
+                Assert.Equal(1f, r.gameObject.GetComponent<RawImage>().color.a);
             }
             Assert.True(Bgm.isPlaying);
             Assert.Equal(0.8f, Bgm.volume);
+            // bgm.ogg 解出的采样在 clip 里
+            AudioClip c = Bgm.clip;
+            float[] d = new float[c.samples];
+            c.GetData(d, 0);
+            Assert.Equal(new[] { 2000, 1, 8000 }, new[] { c.samples, c.channels, c.frequency });
+            Assert.InRange(Array.ConvertAll(d, Math.Abs).Max(), 0.3f, 0.7f);
+            OAudio.StartBGM("none.ogg", 50);
+            Assert.False(Bgm.isPlaying);
             TestGame.End();
         }
     }

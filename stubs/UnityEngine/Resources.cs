@@ -84,9 +84,22 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
+        public int samples, channels, frequency;
+        float[] data = new float[0];
+
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name };
+            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };
+        }
+        public bool SetData(float[] data, int offsetSamples)
+        {
+            System.Array.Copy(data, 0, this.data, offsetSamples * channels, data.Length);
+            return true;
+        }
+        public bool GetData(float[] data, int offsetSamples)
+        {
+            System.Array.Copy(this.data, offsetSamples * channels, data, 0, data.Length);
+            return true;
         }
     }
 

@@ -1,4 +1,4 @@
-// Unity 引擎的替身（stand-in），不是 Unity：UI 的 Button、Image 与 EventSystem 的点击测试。
+// Unity 引擎的替身（stand-in），不是 Unity：UI 的 Button、RawImage 与 EventSystem 的点击测试。
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -24,7 +24,7 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
-    public class Image : Component
+    public class RawImage : Component
     {
         public Texture2D texture;
         public Color color = Color.white;
@@ -59,7 +59,7 @@ namespace UnityEngine.EventSystems
             foreach (GameObject g in GameObject.all) if (g.transform.parent == null) Walk(g.transform, order);
             foreach (GameObject g in order)
             {
-                if (!g.activeInHierarchy || g.GetComponent<Button>() == null && (buttonOnly || g.GetComponent<Image>() == null)) continue;
+                if (!g.activeInHierarchy || g.GetComponent<Button>() == null && (buttonOnly || g.GetComponent<RawImage>() == null)) continue;
                 RectTransform r = (RectTransform)g.transform;
                 float left = r.anchoredPosition.x, top = -r.anchoredPosition.y;
                 if (x >= left && x < left + r.sizeDelta.x && y >= top && y < top + r.sizeDelta.y) hit = g;
