@@ -53,5 +53,6 @@ public static class DSaveFile
         t.Apply();
         Directory.CreateDirectory(OVal.saveFilePath);
         File.WriteAllBytes(Path.Combine(OVal.saveFilePath, file), t.EncodeToPNG());
+        UnityEngine.Object.Destroy(t);
     }
 }

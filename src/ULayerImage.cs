@@ -58,7 +58,9 @@ public class ULayerImage
     public void UpdateRotate()
     {
         Vector3 e = gameObject.transform.localEulerAngles;
-        gameObject.transform.localEulerAngles = new Vector3(e.x, e.y, Step(e.z, rotateTo, rotateFrames));
+        //读回的角度在 0..360，负的目标角要把当前角换回负值
+        float z = e.z >= rotateTo + 360 ? e.z - 360 : e.z;
+        gameObject.transform.localEulerAngles = new Vector3(e.x, e.y, Step(z, rotateTo, rotateFrames));
         isRotation = --rotateFrames > 0;
     }
 }
