@@ -1438,7 +1438,7 @@ public class OMain : MonoBehaviour
         LogUtils.GetInstance().WriteLog("&&&&&&&&&&读取本地二周目成功");
         OVal.isFirstLoadData = false;
 
-        GameXeTenSion.Instance.GetGameExtension();
+        GameExtension.Instance.GetGameExtension();
         if (File.Exists(OVal.MallPath))
         {
             read = new OReadData(OVal.MallPath);
@@ -1677,7 +1677,7 @@ public class OMain : MonoBehaviour
         LogUtils.GetInstance().WriteLog("&&&&&&&&&&读取本地二周目成功");
         OVal.isFirstLoadData = false;
 
-        GameXeTenSion.Instance.GetGameExtension();
+        GameExtension.Instance.GetGameExtension();
         Debug.Log("7777" + tempPath + OVal.MallPath);
         www = new WWW(tempPath + OVal.MallPath);
         yield return www;

@@ -41,7 +41,7 @@ public class StartTests
         Assert.Equal(new[] { 80, 6, 1, 3, 1, 30, 8, 200, 100 }, new[] { t.bgm.Volume, d.system.Buttons.Length, d.system.StartStoryId,
             m.type, m.ItemState, m.itemPrice, OVal.hashResources.Count, Bmp(0).width, Bmp(1).width });
         Assert.Equal(0f, Bmp(0).GetPixel(0, 79).a);
-        Assert.Equal("version=104;float=1;chat=False;pay=1;update=1", GameXeTenSion.Instance.extension);
+        Assert.Equal("version=104;float=1;chat=False;pay=1;update=1", GameExtension.Instance.extension);
         Assert.Equal("b.png", OVal.OafsDic["a.png"]);
         Assert.Equal(new[] { g + "/Game.bin", g + "/Resources.oge", g + "/mall.bin", g + "/OafsMap.bin", g + "/log.txt", g },
             new[] { OVal.strGameBinFile, OVal.ResourcesPath, OVal.MallPath, OVal.OafsMapPath, OVal.logPath, OVal.saveFilePath });

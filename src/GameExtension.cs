@@ -1,14 +1,14 @@
 //游戏扩展：本游戏数据用到的扩展功能
-public class GameXeTenSion
+public class GameExtension
 {
-    static GameXeTenSion instance;
-    public static GameXeTenSion Instance
+    static GameExtension instance;
+    public static GameExtension Instance
     {
         get
         {
             if (instance == null)
             {
-                instance = new GameXeTenSion();
+                instance = new GameExtension();
             }
             return instance;
         }
