@@ -4,7 +4,7 @@ using System.IO;
 //游戏数据
 public class DMain
 {
-    public DHeadr headr;
+    public DHeader header;
     public int GWidth, GHeight;
     public DSystem system;
     public DCharacter chatCharacter;

@@ -1297,9 +1297,9 @@ public class OMain : MonoBehaviour
 				if(magic != "ORGDAT"){
 					return;
 				}
-				OVal.data.headr = new DHeadr(read);
-				OVal.data.GWidth =OVal.data.headr.GWidth;
-				OVal.data.GHeight = OVal.data.headr.GHeight;
+				OVal.data.header = new DHeader(read);
+				OVal.data.GWidth =OVal.data.header.GWidth;
+				OVal.data.GHeight = OVal.data.header.GHeight;
 
 			OVal.print(">>> DMain：2. 加载Resources.org游戏资源文件 <" + OVal.ResourcesPath + ">");
 			LogUtils.GetInstance().WriteLog(">>> DMain：2. 加载Resources.org游戏资源文件 <" + OVal.ResourcesPath + ">");
@@ -1475,9 +1475,9 @@ public class OMain : MonoBehaviour
         {
             yield break;
         }
-        OVal.data.headr = new DHeadr(read);
-        OVal.data.GWidth = OVal.data.headr.GWidth;
-        OVal.data.GHeight = OVal.data.headr.GHeight;
+        OVal.data.header = new DHeader(read);
+        OVal.data.GWidth = OVal.data.header.GWidth;
+        OVal.data.GHeight = OVal.data.header.GHeight;
         OVal.print(">>> DMain：2. 加载Resources.org游戏资源文件 <" + OVal.ResourcesPath + ">");
         LogUtils.GetInstance().WriteLog(">>> DMain：2. 加载Resources.org游戏资源文件 <" + OVal.ResourcesPath + ">");
         Debug.Log("5555" + "file://" + OVal.ResourcesPath);

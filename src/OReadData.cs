@@ -6,7 +6,7 @@ using System.Text;
    资源名带扩展名（"Game/Graphics/Button/b0.png"），DFileName/DButton 里的图名、音频名也带扩展名。
  Game.bin:
    "ORGDAT" (6 字节 ASCII)
-   DHeadr:   int DataVersion, int GWidth, int GHeight
+   DHeader:  int DataVersion, int GWidth, int GHeight
    DSystem:  int StartStoryId,
              DTitle: bool showLogo, string logoImage, string titleImage,
                      int n, n x (int iIndex, int x, int y)      标题按钮，iIndex 指 Buttons

@@ -30,7 +30,7 @@ public class StartTests
         List<string> said = Hear(() => g = TestGame.Start(true, before: r => File.WriteAllBytes(Directory.CreateDirectory(r + "848654/Update/Game/Graphics/Button").FullName + "/b1.png", GameData.Png(100, 40, false))) + "848654");
         Assert.IsType<STitle>(OVal.scene);
         DMain d = OVal.data;
-        Assert.Equal(new[] { 104, 540, 960 }, new[] { d.headr.DataVersion, d.GWidth, d.GHeight });
+        Assert.Equal(new[] { 104, 540, 960 }, new[] { d.header.DataVersion, d.GWidth, d.GHeight });
         DTitle t = d.system.Title;
         Assert.True(t.showLogo);
         Assert.Equal(new[] { 5, 170, 650 }, new[] { t.buttons[5].iIndex, t.buttons[5].x, t.buttons[5].y });
@@ -126,7 +126,7 @@ public class StartTests
                 string log = File.ReadAllText(OVal.logPath);
                 Assert.Contains(">>> DMain：1.", log);
                 if (missing == null)
-                    Assert.Null(OVal.data.headr);
+                    Assert.Null(OVal.data.header);
                 Assert.DoesNotContain("iResourceNum", log);
                 Assert.DoesNotContain("Start 2.", log);
                 if (!box)

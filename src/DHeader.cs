@@ -1,8 +1,8 @@
-public class DHeadr
+public class DHeader
 {
     public int DataVersion, GWidth, GHeight;
 
-    public DHeadr(OReadData read)
+    public DHeader(OReadData read)
     {
         DataVersion = read.ReadInt();
         OVal.DataVersion = DataVersion;
