@@ -66,12 +66,16 @@ public class GameServer
                 answer = Fail(); // 缺参数或格式不对的请求
                 Console.WriteLine(e.Message);
             }
-            if (answer == null)
-                c.Response.StatusCode = 404;
             byte[] b = Encoding.UTF8.GetBytes(answer ?? "{\"status\":0}");
-            c.Response.ContentType = "application/json; charset=utf-8";
-            c.Response.OutputStream.Write(b, 0, b.Length);
-            c.Response.Close();
+            try
+            {
+                if (answer == null)
+                    c.Response.StatusCode = 404;
+                c.Response.ContentType = "application/json; charset=utf-8";
+                c.Response.OutputStream.Write(b, 0, b.Length);
+                c.Response.Close();
+            }
+            catch (Exception) { } // Stop() 之后答复已作废
         }
     }
 
