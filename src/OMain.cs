@@ -574,8 +574,7 @@ public class OMain : MonoBehaviour
 	IEnumerator WaitMDFiveSendMessage(string post_Type)
 	{
 		ClearMDFiveString();
-		string Mark_Url = string.Empty;
-        Mark_Url = OperationCloud.urlBase + post_Type.ToString() + "?";
+        string Mark_Url = OperationCloud.urlBase + post_Type + "?";
         string Mark_CheckUrl = CombinationCheckUrl(post_Type);
 
 		List<string> list_Get = CountGetList(post_Type);
@@ -613,8 +612,7 @@ public class OMain : MonoBehaviour
 		string[] s_MDFiveArray = s_MDFiveString.Split(',');
 
 		string Mark_Auth = s_MDFiveArray[0];
-		string ss = s_MDFiveArray[0];
-		string jsonAuth = ss.Substring(1, 3);
+		string jsonAuth = s_MDFiveArray[0].Substring(1, 3);
 		Debug.Log("Auth-------------" + jsonAuth);
 
 		Dictionary<string, string> jsonObject = new Dictionary<string, string>();
@@ -763,9 +761,9 @@ public class OMain : MonoBehaviour
 						mark_post.Add("content", allCloudDate);
 						Hashtable hashTable = MiniJsonExtensions.hashtableFromJson(allCloudDate);
 
-						Hashtable table = ((Hashtable)hashTable)[(i_Index + 1).ToString()] as Hashtable;
+						Hashtable table = hashTable[(i_Index + 1).ToString()] as Hashtable;
 
-						FrameInfo info = operation.DeParseFrameInfo(i_Index + 1, (Hashtable)table);
+						FrameInfo info = operation.DeParseFrameInfo(i_Index + 1, table);
                         OperationCloud.GetInstance().JustSaveIndex = i_Index;
                         OperationCloud.GetInstance().LocalClouds[i_Index] = info;
 					}
@@ -809,9 +807,8 @@ public class OMain : MonoBehaviour
 
 							OperationFrame parseOperation = new OperationFrame();
 							string checkContent = parseOperation.ParaseNormalFrameInfo(currentFrame);
-							string allChecks = _requestContent;
 
-							_requestContent = allChecks + '\"' + (CloudUnAddArray[i] + 1) + '\"' + ':' + checkContent;
+							_requestContent = _requestContent + '\"' + (CloudUnAddArray[i] + 1) + '\"' + ':' + checkContent;
 							if (i == CloudUnAddArray.Count - 1)
 							{
 								_requestContent += '}';
@@ -834,9 +831,8 @@ public class OMain : MonoBehaviour
 
 						OperationFrame parseOperation = new OperationFrame();
 						string checkContent = parseOperation.ParaseNormalFrameInfo(currentFrame);
-						string allChecks = _requestContent;
 
-						_requestContent = allChecks + '\"' + (CloudUnAddArray[i] + 1) + '\"' + ':' + checkContent;
+						_requestContent = _requestContent + '\"' + (CloudUnAddArray[i] + 1) + '\"' + ':' + checkContent;
 						if (i == CloudUnAddArray.Count - 1)
 						{
 							_requestContent += '}';
@@ -952,12 +948,11 @@ public class OMain : MonoBehaviour
 	string CountSign(List<string> Mark_UrlClipArray)
 	{
 		string Mark_SignClip = string.Empty;
-		List<string> Mark_UrlSignArray = Mark_UrlClipArray;
 		string mark_url = string.Empty;
-		for (int i = 0; i < Mark_UrlSignArray.Count; i++)
+		for (int i = 0; i < Mark_UrlClipArray.Count; i++)
 		{
-			mark_url += Mark_UrlSignArray[i];
-			if (i < Mark_UrlSignArray.Count - 1)
+			mark_url += Mark_UrlClipArray[i];
+			if (i < Mark_UrlClipArray.Count - 1)
 			{
 				mark_url += "&";
 			}
@@ -1148,9 +1143,7 @@ public class OMain : MonoBehaviour
                 OVal.androidResourcePath = startJson["android_resource_path"].ToString();
             }
 
-            string jsonGuid = OVal.guid;
-            string jsonGindex = OVal.gindex;
-		    SetAllPath(jsonGindex,OVal.userId);
+		    SetAllPath(OVal.gindex,OVal.userId);
 
 			if (startJson.ContainsKey("isOrgVip"))
 			{
@@ -1275,7 +1268,7 @@ public class OMain : MonoBehaviour
     }
 
     public void OrgStartGameGetFlower(string flowerNum){
-        int flowerCount = Convert.ToInt32(flowerNum.ToString());
+        int flowerCount = Convert.ToInt32(flowerNum);
         if (flowerCount <= 0){
             return;
         }
