@@ -39,7 +39,7 @@ public static class OAudio
     //seconds 秒内降到无声
     public static void BgmFade(float seconds)
     {
-        fadeFrames = fadeLeft = (int)(seconds * 60);
+        fadeFrames = fadeLeft = (int)(seconds * OVal.FPS);
         fadeFrom = bgm.volume;
     }
     public static void Update()
