@@ -809,16 +809,10 @@ public class OMain : MonoBehaviour
 							string checkContent = parseOperation.ParaseNormalFrameInfo(currentFrame);
 
 							_requestContent = _requestContent + '\"' + (CloudUnAddArray[i] + 1) + '\"' + ':' + checkContent;
-							if (i == CloudUnAddArray.Count - 1)
-							{
-								_requestContent += '}';
-							} else
-							{
+							if (i < CloudUnAddArray.Count - 1)
 								_requestContent += ',';
-							}
 						}
-						if (CloudUnAddArray.Count == 0)
-							_requestContent += '}';
+						_requestContent += '}';
 						mark_post.Add("content", _requestContent);
                         OperationCloud.GetInstance().FreeLoadSaveIndex = -1;
 					}
@@ -833,16 +827,10 @@ public class OMain : MonoBehaviour
 						string checkContent = parseOperation.ParaseNormalFrameInfo(currentFrame);
 
 						_requestContent = _requestContent + '\"' + (CloudUnAddArray[i] + 1) + '\"' + ':' + checkContent;
-						if (i == CloudUnAddArray.Count - 1)
-						{
-							_requestContent += '}';
-						} else
-						{
+						if (i < CloudUnAddArray.Count - 1)
 							_requestContent += ',';
-						}
 					}
-					if (CloudUnAddArray.Count == 0)
-						_requestContent += '}';
+					_requestContent += '}';
 					mark_post.Add("content", _requestContent);
 				}
 				break;
